@@ -100,10 +100,10 @@ namespace ibt2
         public static void CleanUpLogs(string logDirectory, string logPattern, DateTime date)
         {
             // Only the top directory is searched, not subfolders.
-            string[] ss = Directory.GetFiles(logDirectory, logPattern);
-            foreach(string si in ss)
+            string[] logFiles = Directory.GetFiles(logDirectory, logPattern);
+            foreach(string logFile in logFiles)
             {
-                FileInfo fi = new System.IO.FileInfo(si);              
+                FileInfo fi = new System.IO.FileInfo(logFile);              
                 // LastWriteTime is local time, so date should be local too; a file written exactly
                 // at date is kept.
                 if(fi.LastWriteTime < date)
